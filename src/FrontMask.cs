@@ -72,9 +72,9 @@ public class FrontMask : MonoBehaviour {
 			circle.transform.localScale = Vector3.one * 3;
 			float Interval = 4f;
 			if(Global.LevelType == LevelType.Endless) {
-				// In endless mode each kill shortens the interval by IntervalTime, speeding the
-				// tween; e.g. 50 kills at 0.02 leave 3.
-				Interval -= Global.IntervalTime * UICombat.KillMosntCount;
+				// In endless mode each kill raises the interval by IntervalTime, speeding the
+				// tween; e.g. 50 kills at 0.02 make 5.
+				Interval += Global.IntervalTime * UICombat.KillMosntCount;
 			}
 			// Each frame moves dir*deltaTime*Interval and stops once the next step would
 			// overshoot, then snaps to dest.

@@ -25,7 +25,7 @@ public class Global
 	public static int BuyWeaponId;
 	public static int BuyWeaponNum;
 	/// <summary>
-	/// Endless-mode reticle speed drop per kill, used by FrontMask.
+	/// Endless-mode reticle speed-up per kill, used by FrontMask.
 	/// </summary>
 	public static float IntervalTime = 0.02f;
 	private static int selectedLevel = 1;

@@ -1,0 +1,5 @@
+public enum HostageState {
+	Dead,
+	Ordinary,
+	Rescued
+}

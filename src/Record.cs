@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Player data, kept in PlayerPrefs.
+/// </summary>
+public class Record {
+
+	public const int levelsPerChapter = 10;
+	// One for each chapter file under Resources/Config.
+	public const int chapters = 3;
+
+	public static int CurrentLevel {
+		get {
+			return PlayerPrefs.GetInt("CurrentLevel", 1);
+		}
+	}
+
+	public static int Diamond {
+		get {
+			return PlayerPrefs.GetInt("Diamond", 0);
+		}
+		set {
+			PlayerPrefs.SetInt("Diamond", value);
+		}
+	}
+
+	// Endless chapters are -1, -2, ...; each is open once unlocked.
+	public static bool HasOpen(int level) {
+		if(level < 0) {
+			return PlayerPrefs.GetInt("Endless" + level, 0) == 1;
+		}
+		return level <= CurrentLevel;
+	}
+
+	public static void OpenEndlessLevel(int level) {
+		PlayerPrefs.SetInt("Endless" + level, 1);
+	}
+}
