@@ -28,6 +28,8 @@ public class EditMenu : MonoBehaviour {
 	/// </summary>
 	public void Save() {
 		int chapterIndex = int.Parse(chapterId.text);
+		// Parsed before the file is opened, so a bad id leaves the file as it was.
+		int passId = int.Parse(id.text);
 		string path = Application.dataPath + "/Resources/Config/chapter" + chapterIndex + ".txt";
 		// One stream is shared by the reader and writer, so the read must finish before the length
 		// is cut to zero.
@@ -76,11 +78,15 @@ public class EditMenu : MonoBehaviour {
 				arr[i] = arr[i].Trim();
 				if(arr[i].IndexOf("pos:") >= 0) {
 					Debug.Log("<color=yellow>查找到已有pos字段写入</color>");
-					int index = arr[i].LastIndexOf('|');
-					// Keeps the text up to the last '|', so the old coordinates stay and the
-					// current flags are appended after them.
-					arr[i] = arr[i].Substring(0,index);
-					arr[i] += '|';
+					// The current flags replace the old coordinates; with none placed the old ones stay.
+					if(editor.flags.Count > 0) {
+						arr[i] = "pos:";
+					}
+					else {
+						int index = arr[i].LastIndexOf('|');
+						arr[i] = arr[i].Substring(0,index);
+						arr[i] += '|';
+					}
 					foreach(var v in editor.flags) {
 						Vector4 pos = v.Value;
 						arr[i] += (int)(pos.x) + "," + (int)(pos.y) + "," + (int)pos.z + "," + (int)pos.w + "|";
@@ -88,7 +94,7 @@ public class EditMenu : MonoBehaviour {
 					arr[i] += "\n";
 					arr[i] += "$\n";
 				}
-				else if(arr[i].IndexOf("passId:" + int.Parse(id.text)) >= 0) {
+				else if(arr[i].Split('\r','\n').Contains("passId:" + passId)) {
 					Debug.Log("查找到相同ID");
 					arr[i] = string.Empty;//移除该元素
 				}
@@ -107,12 +113,12 @@ public class EditMenu : MonoBehaviour {
 		sw.Write(strContent);
 		sw.Flush();
 		try{
-			// A non-numeric id throws here, and the finally block still closes both streams.
-			sw.WriteLine("passId:" + int.Parse(id.text));
+			sw.WriteLine("passId:" + passId);
 			sw.WriteLine("chapterId:" + int.Parse(chapterId.text));
 			sw.Flush();
 		}catch(Exception e) {
 			Debug.Log(e);
+			return;
 		}
 		finally {
 			sw.Close();

@@ -126,6 +126,7 @@ public class Endless : MonoBehaviour {
 		Record.Diamond -= num;
 		Record.OpenEndlessLevel(ChapterOnShow);
 		btn_unlock.SetActive(false);
+		lockBg.gameObject.SetActive(false);
 		Tips.ShowTips("Unlocked！");
 	}
 

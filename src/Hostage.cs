@@ -11,8 +11,10 @@ public class Hostage : MonoBehaviour {
 
 	#region MonoBehaviours
 	void OnEnable () {
-		// Restores full opacity in case FadeOut ran before the object was disabled.
+		// Restores full opacity in case FadeOut ran before the object was disabled: the fade
+		// works on the renderer's alpha, which the colour alone does not reset.
 		this.GetComponent<Image>().color = Color.white;
+		this.GetComponent<Image>().CrossFadeAlpha(1,0,true);
     }
 
     void OnDisable () {

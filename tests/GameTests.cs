@@ -144,9 +144,10 @@ public class GameTests {
 
 	[Fact]
 	public void SaveAgainReplacesThePassAndKeepsTheName() {
-		string o = Play("load Editor\nclick Edit\ntype Id 5\ntype ChapterId 2\ntype ChapterName Harbor\nclick Save\n"
-			+ "click Edit\ntype ChapterName\nclick Save\nclick Edit\ntype Id x\nclick Save\nshow Menu");
-		Assert.Equal("chapterName:Harbor\n$\npassId:5\nchapterId:2\n", File.ReadAllText(Path.Combine(dir, "Assets/Resources/Config/chapter2.txt")));
+		string o = Play("load Editor\nrightclick 960 540\nclick Ensure\nclick Edit\ntype Id 12\ntype ChapterId 2\ntype ChapterName Harbor\nclick Save\n"
+			+ "click Edit\ntype ChapterName\nclick Save\nclick Edit\ntype Id 1\nclick Save\nclick Edit\ntype Id x\nclick Save\nshow Menu");
+		Assert.Equal("pos:320,180,0,0|\n$\nchapterName:Harbor\n$\npassId:12\nchapterId:2\n$\npassId:1\nchapterId:2\n",
+			File.ReadAllText(Path.Combine(dir, "Assets/Resources/Config/chapter2.txt")));
 		Assert.Contains("FormatException", o);
 		Assert.Contains("Menu\n  Id  \"x\"", o);
 	}
