@@ -42,9 +42,6 @@ public class Endless : MonoBehaviour {
 		// Score -1 is passed only to fetch the player's rank for the label.
 		Singleton<RankingPlugin>.Instance.HTTPPostScore(-1, UpdatePlayerRanking); //update ranking
 
-		int currentLevel = Record.CurrentLevel;
-		byte chapter = (byte) (currentLevel / Record.levelsPerChapter);
-
 		btn_prev.color = _chapterOnShow == -1 ? Color.black : Color.white;
 		btn_prev.GetComponent<Button>().enabled = _chapterOnShow != -1;
 
@@ -56,17 +53,17 @@ public class Endless : MonoBehaviour {
 		txt_chapterName.text = Mathf.Abs(ChapterOnShow) + " " + info.chapterName;
 
 		//生成场景
-		GameObject chapter1 = Instantiate(Resources.Load("Scenes/chapter" + Mathf.Abs(ChapterOnShow))) as GameObject;
+		GameObject preview = Instantiate(Resources.Load("Scenes/chapter" + Mathf.Abs(ChapterOnShow))) as GameObject;
 		// Scales the preview to 60% of the screen width relative to the canvas reference width.
-		chapter1.transform.localScale = Vector3.one * 0.6f * Screen.width / transform.root.GetComponent<CanvasScaler>().referenceResolution.x;
-		chapter1.transform.localRotation = Quaternion.Euler(Vector3.zero);
+		preview.transform.localScale = Vector3.one * 0.6f * Screen.width / transform.root.GetComponent<CanvasScaler>().referenceResolution.x;
+		preview.transform.localRotation = Quaternion.Euler(Vector3.zero);
 		// The previous preview is removed before the new one is parented, so index 0 is still the
 		// old one.
 		if(sceneRoot.childCount > 0) {
 			GameObject.Destroy(sceneRoot.GetChild(0).gameObject);
 		}
-		chapter1.transform.parent = sceneRoot;
-		chapter1.transform.localPosition = Vector3.zero;
+		preview.transform.parent = sceneRoot;
+		preview.transform.localPosition = Vector3.zero;
 
 		updateUnlockInfo();
 	}

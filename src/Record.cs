@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class Record {
 
-	public const int levelsPerChapter = 10;
 	// One for each chapter file under Resources/Config.
 	public const int chapters = 3;
 
