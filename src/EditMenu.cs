@@ -114,7 +114,7 @@ public class EditMenu : MonoBehaviour {
 		sw.Flush();
 		try{
 			sw.WriteLine("passId:" + passId);
-			sw.WriteLine("chapterId:" + int.Parse(chapterId.text));
+			sw.WriteLine("chapterId:" + chapterIndex);
 			sw.Flush();
 		}catch(Exception e) {
 			Debug.Log(e);

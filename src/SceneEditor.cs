@@ -80,7 +80,7 @@ public class SceneEditor : MonoBehaviour {
 	public void createSample(Vector4 v) {
 		if(!monster) {
 			//标识单位生成
-			GameObject g = GameObject.Instantiate(npcModel) as GameObject;
+			GameObject g = GameObject.Instantiate(npcModel);
 			monster = g.GetComponent<Monster>();
 		}
 		monster.transform.parent = v.z == 0 ? npcRoot0 : npcRoot1;
