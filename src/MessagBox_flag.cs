@@ -12,11 +12,11 @@ public class MessagBox_flag : MonoBehaviour {
 	/// </summary>
 	public void EnsureAddFlag() {
 		bool IsHide = toggle.isOn;
-		int graphyIndex = radio.selectedIndex;
+		int depthIndex = radio.selectedIndex;
 		int val = IsHide ? 1 : 0;
 		val <<= 1;
 
-		val |= graphyIndex;
+		val |= depthIndex;
 
 		Debug.Log(val);
 		SendMessageUpwards("AddFlag",val);
