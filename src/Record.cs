@@ -8,12 +8,6 @@ public class Record {
 	// One for each chapter file under Resources/Config.
 	public const int chapters = 3;
 
-	public static int CurrentLevel {
-		get {
-			return PlayerPrefs.GetInt("CurrentLevel", 1);
-		}
-	}
-
 	public static int Diamond {
 		get {
 			return PlayerPrefs.GetInt("Diamond", 0);
@@ -25,10 +19,7 @@ public class Record {
 
 	// Endless chapters are -1, -2, ...; each is open once unlocked.
 	public static bool HasOpen(int level) {
-		if(level < 0) {
-			return PlayerPrefs.GetInt("Endless" + level, 0) == 1;
-		}
-		return level <= CurrentLevel;
+		return PlayerPrefs.GetInt("Endless" + level, 0) == 1;
 	}
 
 	public static void OpenEndlessLevel(int level) {
